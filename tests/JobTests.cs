@@ -67,7 +67,7 @@ public class JobTests : SceneTest
 	[Fact]
 	public void Job03_AiKartsFollowTheWaypointsThenStopWhenTheirRaceIsOver ()
 	{
-		RaceScene scene = Race (true);
+		RaceScene scene = Race (2);
 		KartAI ai = scene.Enemies [0];
 		Run (20);
 		Assert.Equal (Enumerable.Range (0, ai.WayPoints.Count), ai.WayPoints.Select (w => w.Number));
@@ -100,7 +100,7 @@ public class JobTests : SceneTest
 	[Fact]
 	public void Job05_EachKartGetsItsPlace ()
 	{
-		RaceScene scene = Race (true);
+		RaceScene scene = Race (2);
 		Run (0.02f);
 		scene.Enemies [1].laps = 2;
 		scene.Player.laps = 1;
@@ -139,7 +139,7 @@ public class JobTests : SceneTest
 	[Fact]
 	public void Job07_ShootingFiresTheHeldPowerUpOnce ()
 	{
-		RaceScene scene = Race (true);
+		RaceScene scene = Race (2);
 		KartPlayer player = scene.Player;
 		Transform[] powerUps = scene.Boxes [0].PowerUps;
 		Run (0.02f);
@@ -175,9 +175,8 @@ public class JobTests : SceneTest
 	[Fact]
 	public void Job08_ARocketSpinsTheKartItHitsOrIsGoneAfterTenSeconds ()
 	{
-		RaceScene scene = Race ();
+		RaceScene scene = Race (1);
 		KartAI target = scene.Enemies [0];
-		target.gameObject.SetActive (true);
 		target.SetEnabled (false);
 		Run (0.02f);
 		target.transform.position = scene.Player.transform.position + new Vector3 (0, 0, 8);
@@ -200,10 +199,9 @@ public class JobTests : SceneTest
 	[Fact]
 	public void Job09_ABananaStopsAKartForTwoSeconds ()
 	{
-		RaceScene scene = Race ();
+		RaceScene scene = Race (1);
 		KartPlayer player = scene.Player;
 		KartAI ai = scene.Enemies [0];
-		ai.gameObject.SetActive (true);
 		Transform banana = scene.Boxes [0].PowerUps [1];
 		Run (1);
 		Object.Instantiate (banana, player.transform.position, Quaternion.identity);
@@ -228,7 +226,7 @@ public class JobTests : SceneTest
 	[Fact]
 	public void Job10_AShieldBlocksEffectsForSevenSeconds ()
 	{
-		RaceScene scene = Race (true);
+		RaceScene scene = Race (2);
 		KartPlayer player = scene.Player;
 		player.gameObject.AddComponent<Shield> ();
 		scene.Enemies [0].gameObject.AddComponent<Shield> ();
@@ -261,10 +259,9 @@ public class JobTests : SceneTest
 	[Fact]
 	public void Job12_BumpingAnEnemyPushesItAndLastingContactCostsSpeed ()
 	{
-		RaceScene scene = Race ();
+		RaceScene scene = Race (1);
 		KartPlayer player = scene.Player;
 		KartAI enemy = scene.Enemies [0];
-		enemy.gameObject.SetActive (true);
 		enemy.SetEnabled (false);
 		Run (0.02f);
 		enemy.CurrentSpeed = 5;
@@ -394,7 +391,7 @@ public class JobTests : SceneTest
 	public void Job17_TheUpgradeLevelSetsSpeedAccelerationAndLayers ()
 	{
 		PlayerPrefs.SetInt ("PlayerUpgradeLevel", 2);
-		RaceScene scene = Race (true);
+		RaceScene scene = Race (2);
 		Run (0.02f);
 		Assert.Equal (12, scene.Player.GetMaxSpeed ());
 		Assert.Equal (2.5f * 1.5f, scene.Player.GetKartAcceleration ());
@@ -406,7 +403,7 @@ public class JobTests : SceneTest
 	[Fact]
 	public void Job18_KartsShowTheViewTheCameraSeesAndBillboardsTakeAColour ()
 	{
-		RaceScene scene = Race (true);
+		RaceScene scene = Race (2);
 		KartAI ai = scene.Enemies [0];
 		ai.SetEnabled (false);
 		Run (0.02f);

@@ -60,9 +60,8 @@ public class RuleTests : SceneTest
 	public void EachSurfaceColourSetsAccelerationAndTopSpeed (float r, float g, float b, int level, bool ai, float acceleration, float topSpeed)
 	{
 		Application.LoadLevel (level);
-		RaceScene scene = Race (ai);
+		RaceScene scene = Race (ai ? 1 : 0);
 		Kart kart = ai ? scene.Enemies [0] : scene.Player;
-		scene.Enemies [1].gameObject.SetActive (false);
 		scene.Ground.material.mainTexture = Solid (0, 0, 1);
 		Run (0.02f);
 		scene.Ground.material.mainTexture = Solid (r, g, b);
@@ -157,9 +156,8 @@ public class RuleTests : SceneTest
 	[InlineData (0, -0.8f, true)]
 	public void OnlyABumpMoreThanFiftyDegreesOffForwardCutsTheEnemysSpeed (float x, float z, bool cut)
 	{
-		RaceScene scene = Race ();
+		RaceScene scene = Race (1);
 		KartAI enemy = scene.Enemies [0];
-		enemy.gameObject.SetActive (true);
 		enemy.SetEnabled (false);
 		Run (0.02f);
 		enemy.CurrentSpeed = 5;

@@ -20,14 +20,14 @@ public abstract class SceneTest
 	}
 
 	/// <summary>
-	/// The example's race scene, with the AI karts switched off unless asked for.
+	/// The example's race scene, with only the first few AI karts switched on.
 	/// </summary>
-	protected static RaceScene Race (bool enemies = false)
+	protected static RaceScene Race (int enemies = 0)
 	{
 		RaceScene scene = RaceScene.Build (1);
 
-		foreach (KartAI enemy in scene.Enemies)
-			enemy.gameObject.SetActive (enemies);
+		for (int i = 0; i < scene.Enemies.Length; i++)
+			scene.Enemies [i].gameObject.SetActive (i < enemies);
 		return scene;
 	}
 
