@@ -18,6 +18,7 @@ public static class Program
 
 		RaceScene scene = RaceScene.Build (laps);
 		Kart[] karts = new Kart[] { scene.Player }.Concat (scene.Enemies).ToArray ();
+		var finished = new System.Collections.Generic.List<Kart> ();
 		int steering = 0;
 		float ended = -1;
 
@@ -32,6 +33,8 @@ public static class Program
 
 			Engine.Step (DeltaTime);
 
+			finished.AddRange (karts.Where (k => k.laps == laps + 1 && !finished.Contains (k)));
+
 			if (ended < 0 && scene.Race.IsRaceEnded ()) {
 				ended = Time.time;
 				Console.WriteLine (string.Format ("{0,5:0.0}s  the player has finished: race over", ended));
@@ -41,10 +44,12 @@ public static class Program
 				Console.WriteLine (string.Format ("{0,5:0}s  ", Time.time) + string.Join (" | ", karts.Select (k => string.Format ("{0}: lap {1} place {2} speed {3,4:0.0} power-up {4}", k.name, k.laps, k.position, k.CurrentSpeed, k.PowerUpLoaded ? k.PowerUp.name : "-"))));
 		}
 
+		// Karts that have not finished follow in the places they hold.
 		Console.WriteLine ("Finishing order:");
+		finished.AddRange (karts.Except (finished).OrderBy (k => k.position));
 
-		foreach (Kart k in karts.OrderBy (k => k.position))
-			Console.WriteLine (k.position + ". " + k.name + " (" + k.laps + " laps)");
+		for (int i = 0; i < finished.Count; i++)
+			Console.WriteLine ((i + 1) + ". " + finished [i].name + (finished [i].laps == laps + 1 ? "" : " (still racing)"));
 	}
 
 	/// <summary>
