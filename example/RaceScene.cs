@@ -57,7 +57,7 @@ public class RaceScene
 		scene.Player = MakeKart<KartPlayer> ("Player", "Player", new Vector3 (0, 0.5f, -7));
 		scene.Player.ShootButton = shootButton;
 		scene.Player.ShootButtonDisabledSprite = new Sprite { name = "ShootDisabled" };
-		scene.Player.CrashStars = Particles ("CrashStars", typeof (AudioSource));
+		scene.Player.CrashStars = Prefab (Particles ("CrashStars", typeof (AudioSource)));
 		Make ("Main Camera", scene.Player.transform, new Vector3 (0, 2, -4), typeof (Camera)).tag = "MainCamera";
 
 		scene.Enemies = new[] { MakeKart<KartAI> ("Enemy 1", "Enemies", new Vector3 (-3, 0.5f, -7)), MakeKart<KartAI> ("Enemy 2", "Enemies", new Vector3 (3, 0.5f, -7)) };
@@ -66,13 +66,13 @@ public class RaceScene
 		foreach (KartAI enemy in scene.Enemies)
 			Make ("Billboard", enemy.transform, new Vector3 (0, 1.5f, 0), typeof (SpriteRenderer), typeof (BillboardSprite));
 
-		GameObject banana = Make ("Banana", null, Vector3.zero, typeof (Collider), typeof (AudioSource), typeof (SpriteRenderer), typeof (Banana));
+		GameObject banana = Prefab (Make ("Banana", null, Vector3.zero, typeof (Collider), typeof (AudioSource), typeof (SpriteRenderer), typeof (Banana)));
 		Box (banana, new Vector3 (0.3f, 0.3f, 0.3f), true);
-		GameObject rocket = Make ("Rocket", null, Vector3.zero, typeof (Collider), typeof (AudioSource), typeof (Rocket));
+		GameObject rocket = Prefab (Make ("Rocket", null, Vector3.zero, typeof (Collider), typeof (AudioSource), typeof (Rocket)));
 		Box (rocket, new Vector3 (0.5f, 0.5f, 0.5f), true);
 		rocket.GetComponent<Rocket> ().EffectBananaPowerUp = banana.transform;
-		rocket.GetComponent<Rocket> ().EffectStars = Particles ("Stars", typeof (ParticleSortLayerScript)).transform;
-		Transform[] powerUps = { rocket.transform, banana.transform, Make ("Shield", null, Vector3.zero).transform, Make ("Speed", null, Vector3.zero).transform };
+		rocket.GetComponent<Rocket> ().EffectStars = Prefab (Particles ("Stars", typeof (ParticleSortLayerScript))).transform;
+		Transform[] powerUps = { rocket.transform, banana.transform, Prefab (Make ("Shield", null, Vector3.zero)).transform, Prefab (Make ("Speed", null, Vector3.zero)).transform };
 
 		scene.Boxes = new PowerBox[4];
 
@@ -89,9 +89,9 @@ public class RaceScene
 			powerBox.ShootButtonTouchedSprites = Sprites ("Touched", 4);
 		}
 
-		// Prefabs stay inactive; the scene's own objects are switched on, the race controller
-		// after the waypoints it gathers and before the karts that look for it.
-		foreach (GameObject root in roots.Except (powerUps.Select (p => p.gameObject)).Except (new[] { scene.Player.CrashStars, rocket.GetComponent<Rocket> ().EffectStars.gameObject }))
+		// The race controller is switched on after the waypoints it gathers and before the karts
+		// that look for it.
+		foreach (GameObject root in roots)
 			root.SetActive (true);
 
 		scene.Enemies [0].SetColor (new Color (1, 0, 0));
@@ -113,6 +113,15 @@ public class RaceScene
 
 		foreach (System.Type type in components)
 			go.AddComponent (type);
+		return go;
+	}
+
+	/// <summary>
+	/// A prefab stays inactive; copies of it are made active.
+	/// </summary>
+	static GameObject Prefab (GameObject go)
+	{
+		roots.Remove (go);
 		return go;
 	}
 
