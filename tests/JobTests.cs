@@ -75,6 +75,14 @@ public class JobTests : SceneTest
 		Vector3 toNext = ai.WayPoints.Last ().next.transform.position - ai.transform.position;
 		Assert.InRange (Vector3.Angle (ai.transform.forward, toNext), 0, 20);
 
+		ai.TargetOffsetRange = new Vector2 (0, 0);
+		ai.setNext (scene.Waypoints [4]);
+		ai.transform.position = scene.Waypoints [4].transform.position + new Vector3 (0, 2, 0);
+		Run (0.02f);
+		ai.CurrentSpeed = 10;
+		Run (0.02f);
+		Assert.InRange (ai.CurrentSpeed, 9.3f, 9.5f);
+
 		ai.laps = scene.Race.laps + 1;
 		Run (3);
 		Vector3 stopped = ai.transform.position;
@@ -86,13 +94,15 @@ public class JobTests : SceneTest
 	[Fact]
 	public void Job04_ALapCountsAfterEveryWaypointAndTheRaceEndsAfterLapsPlusOne ()
 	{
-		RaceScene scene = Race ();
+		RaceScene scene = Race (1);
 		Run (0.02f);
-		Visit (scene, 0, 1, 2, 3, 4, 5, 6, 7, 0);
+		Visit (scene, scene.Enemies [0], 0, 1, 2, 3, 4, 5, 6, 7, 0);
+		Assert.Equal (1, scene.Enemies [0].laps);
+		Visit (scene, scene.Player, 0, 1, 2, 3, 4, 5, 6, 7, 0);
 		Assert.Equal (1, scene.Player.laps);
 		Assert.False (scene.Race.IsRaceEnded ());
 
-		Visit (scene, 1, 2, 3, 4, 5, 6, 7, 0);
+		Visit (scene, scene.Player, 1, 2, 3, 4, 5, 6, 7, 0);
 		Assert.Equal (2, scene.Player.laps);
 		Assert.True (scene.Race.IsRaceEnded ());
 	}
@@ -458,10 +468,10 @@ public class JobTests : SceneTest
 		Assert.False (burst);
 	}
 
-	internal static void Visit (RaceScene scene, params int[] waypoints)
+	internal static void Visit (RaceScene scene, Kart kart, params int[] waypoints)
 	{
 		foreach (int n in waypoints) {
-			scene.Player.transform.position = scene.Waypoints [n].transform.position + new Vector3 (0, 0.5f, 0);
+			kart.transform.position = scene.Waypoints [n].transform.position + new Vector3 (0, 0.5f, 0);
 			Engine.Step (0.02f);
 		}
 	}

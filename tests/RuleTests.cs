@@ -12,10 +12,10 @@ public class RuleTests : SceneTest
 	{
 		RaceScene scene = Race ();
 		Run (0.02f);
-		JobTests.Visit (scene, 1, 0, 2, 0, 1);
+		JobTests.Visit (scene, scene.Player, 1, 0, 2, 0, 1);
 		Assert.Equal (new[] { 0, 1 }, scene.Player.WayPoints.Select (w => w.Number));
 
-		JobTests.Visit (scene, 2, 3, 4, 5, 6, 0);
+		JobTests.Visit (scene, scene.Player, 2, 3, 4, 5, 6, 0);
 		Assert.Equal (0, scene.Player.laps);
 		Assert.Equal (7, scene.Player.WayPoints.Count);
 	}

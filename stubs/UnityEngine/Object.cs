@@ -4,6 +4,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 
 namespace UnityEngine
 {
@@ -53,7 +54,7 @@ namespace UnityEngine
 			foreach (var pair in copies) {
 				if (pair.Key is Component && !(pair.Key is Transform)) {
 					for (Type t = pair.Key.GetType (); t != typeof (Component); t = t.BaseType) {
-						foreach (var f in t.GetFields (System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly))
+						foreach (FieldInfo f in t.GetFields (BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 							f.SetValue (pair.Value, Map (f.GetValue (pair.Key), copies));
 					}
 				}
