@@ -173,11 +173,11 @@ public class JobTests : SceneTest
 		Assert.NotNull (player.GetComponent<Speed> ());
 
 		KartAI ai = scene.Enemies [0];
-		ai.SetPowerUp (powerUps [1]);
-		ai.WaitAndShoot ();
-		Run (0.4f);
-		Assert.NotNull (ai.PowerUp);
-		Run (2.7f);
+		scene.Boxes [0].PowerUps = new[] { powerUps [1] };
+		ai.transform.position = scene.Boxes [0].transform.position;
+		Run (2.1f);
+		Assert.Same (powerUps [1], ai.PowerUp);
+		Run (3);
 		Assert.Null (ai.PowerUp);
 		Assert.Equal (2, Object.FindObjectsOfType<Banana> ().Length);
 	}
