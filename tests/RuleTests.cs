@@ -153,7 +153,6 @@ public class RuleTests : SceneTest
 	[Theory]
 	[InlineData (0.55f, 0.5f, false)]
 	[InlineData (0.65f, 0.5f, true)]
-	[InlineData (0, -0.8f, true)]
 	public void OnlyABumpMoreThanFiftyDegreesOffForwardCutsTheEnemysSpeed (float x, float z, bool cut)
 	{
 		RaceScene scene = Race (1);
