@@ -11,8 +11,9 @@ public class StartFinishWaypoint : TrackLapTrigger
 		}
 	}
 
-	private void Start ()
+	protected override void Start ()
 	{
+		base.Start ();
 		raceController = FindObjectOfType<RaceController> ();
 	}
 

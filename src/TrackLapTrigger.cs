@@ -6,7 +6,7 @@ public class TrackLapTrigger : MonoBehaviour
 	private Vector3 position;
 	public int Number;
 
-	private void Start ()
+	protected virtual void Start ()
 	{
 		// The object name must be an integer, or Start throws.
 		Number = int.Parse (name);

@@ -111,11 +111,21 @@ public class JobTests : SceneTest
 	public void Job05_EachKartGetsItsPlace ()
 	{
 		RaceScene scene = Race (2);
+		scene.Waypoints [0].transform.position = new Vector3 (0, 0, -20);
 		Run (0.02f);
 		scene.Enemies [1].laps = 2;
 		scene.Player.laps = 1;
 		Run (0.02f);
 		Assert.Equal (new[] { 2, 3, 1 }, new[] { scene.Player.position, scene.Enemies [0].position, scene.Enemies [1].position });
+
+		// Past a start line away from the origin, the kart farther past it leads.
+		scene.Enemies [0].laps = 1;
+		scene.Player.WayPoints = new System.Collections.Generic.List<TrackLapTrigger> { scene.Waypoints [0] };
+		scene.Enemies [0].WayPoints = new System.Collections.Generic.List<TrackLapTrigger> { scene.Waypoints [0] };
+		scene.Player.transform.position = new Vector3 (0, 0, -16);
+		scene.Enemies [0].transform.position = new Vector3 (0, 0, -19);
+		Run (0.02f);
+		Assert.Equal (new[] { 2, 3 }, new[] { scene.Player.position, scene.Enemies [0].position });
 	}
 
 	[Fact]
