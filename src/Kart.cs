@@ -216,9 +216,11 @@ public class Kart : Pausable, IComparable<Kart>
 				surfKartAcceleration = 1f;
 			} else {
 				// Surface 6 only hampers AI karts. The negative acceleration makes their speed
-				// fall toward zero.
+				// fall toward zero, where it stops.
 				surfaceMaxSpeedModifier = 0.25f;
 				surfKartAcceleration = -0.05f;
+				if (CurrentSpeed < 0f)
+					CurrentSpeed = 0f;
 			}
 			break;
 		case 7:

@@ -51,7 +51,7 @@ public class KartPlayer : Kart
 					// Left turns loop frames 6 to 7, right turns 3 to 4, and straight driving 0 to
 					// 2. Since the bound is checked before incrementing, each loop can reach one
 					// frame past its range, for example 8, 5 or 2.
-					if (animSprite < 7)
+					if (animSprite < 8)
 						animSprite = animSprite + 1;
 					else
 						animSprite = 6;

@@ -109,11 +109,13 @@ public class PowerBox : Pausable
         Shadow.gameObject.SetActive(true);
 
         RespawnTimeLength = UnityEngine.Random.Range(this.RespawnTimeRandomRange.x, this.RespawnTimeRandomRange.y);
+
+        AS.clip = Resources.Load<AudioClip>("Sounds/FX/ruleta");
     }
 
     void Update()
     {
-        if (pickedUp)
+        if (pickedUp && !paused)
         {
             // The assign timer runs inside the respawn window, so the respawn time must exceed
             // AssignTimeLenght or the kart never gets its power-up.
@@ -146,8 +148,7 @@ public class PowerBox : Pausable
                         if (player && !finSound)
                         {
                             finSound = true;
-                            // The clip stays as the end sound after this, so later pickups replay
-                            // it in place of the roulette clip.
+                            // Reset puts the roulette clip back for the next pickup.
                             AS.clip = Resources.Load<AudioClip>("Sounds/FX/fin ruleta");
                             AS.loop = false;
                             AS.Play();

@@ -23,7 +23,8 @@ public class Rocket : Pausable
             {
                 Instantiate(EffectBananaPowerUp, other.gameObject.transform.position, other.gameObject.transform.rotation);
                 audio.volume = OptionsController.SoundVolume;
-                audio.Play();
+                // Played apart from the rocket, which is destroyed below.
+                AudioSource.PlayClipAtPoint(audio.clip, transform.position, audio.volume);
             }
 
             // Stars spawn 0.5 above the kart's position.

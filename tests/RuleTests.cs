@@ -43,8 +43,8 @@ public class RuleTests : SceneTest
 	}
 
 	/// <summary>
-	/// From a standstill one step shows the surface's acceleration factor; after a while the speed
-	/// settles at 70% of the surface's top speed.
+	/// From a standstill one step shows the surface's acceleration factor, which takes no AI kart on
+	/// surface 6 below zero; after a while the speed settles at 70% of the surface's top speed.
 	/// </summary>
 	[Theory]
 	[InlineData (1, 1, 1, 0, false, 1f, 1f)]
@@ -55,7 +55,7 @@ public class RuleTests : SceneTest
 	[InlineData (0, 0, 0, 5, false, 1f, 1f)]
 	[InlineData (1, 0, 1, 0, false, 1f, 0.8f)]
 	[InlineData (1, 0, 0, 0, false, 1f, 1f)]
-	[InlineData (1, 0, 0, 0, true, -0.05f, 0f)]
+	[InlineData (1, 0, 0, 0, true, 0f, 0f)]
 	[InlineData (0.5f, 1, 0.5f, 0, false, 0.4f, 0.3f)]
 	public void EachSurfaceColourSetsAccelerationAndTopSpeed (float r, float g, float b, int level, bool ai, float acceleration, float topSpeed)
 	{

@@ -121,6 +121,18 @@ namespace UnityEngine
 		{
 			isPlaying = false;
 		}
+
+		/// <summary>
+		/// Plays the clip on a new object of its own, so it outlives the caller.
+		/// </summary>
+		public static void PlayClipAtPoint (AudioClip clip, Vector3 position, float volume)
+		{
+			AudioSource source = new GameObject ("One shot audio").AddComponent<AudioSource> ();
+			source.transform.position = position;
+			source.clip = clip;
+			source.volume = volume;
+			source.Play ();
+		}
 	}
 
 	/// <summary>
