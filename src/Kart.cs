@@ -422,7 +422,7 @@ public class Kart : Pausable, IComparable<Kart>
 	/// </summary>
 	public void SetPowerUp (Transform powerUp)
 	{
-		if (!(bool)PowerUp)
+		if (!PowerUp)
 			PowerUp = powerUp;
 	}
 
@@ -432,7 +432,7 @@ public class Kart : Pausable, IComparable<Kart>
 	/// </summary>
 	public void BaseShoot ()
 	{
-		if ((bool)PowerUp) {
+		if (PowerUp) {
 
 
 			Vector3 instancePos = transform.position;

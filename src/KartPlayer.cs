@@ -303,7 +303,7 @@ public class KartPlayer : Kart
 	/// </summary>
 	public void Shoot ()
 	{
-		if ((bool)PowerUp) {
+		if (PowerUp) {
 			BaseShoot ();
 
 			UnityEngine.UI.SpriteState state = new UnityEngine.UI.SpriteState ();
