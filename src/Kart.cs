@@ -5,7 +5,7 @@ using System.Collections.Generic;
 
 /// <summary>
 /// Base for player and AI karts. Sorting with CompareTo puts the leader first: more laps first,
-/// then a later last waypoint, then the smaller distance to that waypoint.
+/// then a later last waypoint, then the greater distance past that waypoint.
 /// </summary>
 public class Kart : Pausable, IComparable<Kart>
 {
@@ -391,15 +391,15 @@ public class Kart : Pausable, IComparable<Kart>
 					else if (currWaypoint > otherCurrWaypoint)
 						return -1;
 					else {
-						float distanceToNextWaypoint = Vector3.Distance (GetTransformPosition (), WayPoints [WayPoints.Count - 1].GetTranformPosition ());
+						float distanceFromLastWaypoint = Vector3.Distance (GetTransformPosition (), WayPoints [WayPoints.Count - 1].GetTranformPosition ());
 						// The other kart's list is indexed with this kart's count. The counts are
 						// equal only when both last waypoints are at the same position in their
 						// lists.
-						float otherDistanceToNextWaypoint = Vector3.Distance (other.GetTransformPosition (), other.WayPoints [WayPoints.Count - 1].GetTranformPosition ());
+						float otherDistanceFromLastWaypoint = Vector3.Distance (other.GetTransformPosition (), other.WayPoints [WayPoints.Count - 1].GetTranformPosition ());
 						
-						if (distanceToNextWaypoint < otherDistanceToNextWaypoint)
+						if (distanceFromLastWaypoint < otherDistanceFromLastWaypoint)
 							return 1;
-						else if (distanceToNextWaypoint > otherDistanceToNextWaypoint)
+						else if (distanceFromLastWaypoint > otherDistanceFromLastWaypoint)
 							return -1;
 						else
 							return 0;
