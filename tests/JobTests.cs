@@ -4,12 +4,12 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// One test for each job in jobs.md, numbered as there.
+/// One test for each job the scripts do.
 /// </summary>
 public class JobTests : SceneTest
 {
 	[Fact]
-	public void Job01_PlayerKartSpeedsUpTurnsAndBrakes ()
+	public void PlayerKartSpeedsUpTurnsAndBrakes ()
 	{
 		KartPlayer player = Race ().Player;
 		Run (1);
@@ -50,7 +50,7 @@ public class JobTests : SceneTest
 	}
 
 	[Fact]
-	public void Job02_TheColourUnderTheKartSetsParticlesAndVibration ()
+	public void TheColourUnderTheKartSetsParticlesAndVibration ()
 	{
 		RaceScene scene = Race ();
 		scene.Ground.material.mainTexture = Solid (0, 1, 0);
@@ -65,7 +65,7 @@ public class JobTests : SceneTest
 	}
 
 	[Fact]
-	public void Job03_AiKartsFollowTheWaypointsThenStopWhenTheirRaceIsOver ()
+	public void AiKartsFollowTheWaypointsThenStopWhenTheirRaceIsOver ()
 	{
 		RaceScene scene = Race (2);
 		KartAI ai = scene.Enemies [0];
@@ -92,7 +92,7 @@ public class JobTests : SceneTest
 	}
 
 	[Fact]
-	public void Job04_ALapCountsAfterEveryWaypointAndTheRaceEndsAfterLapsPlusOne ()
+	public void ALapCountsAfterEveryWaypointAndTheRaceEndsAfterLapsPlusOne ()
 	{
 		RaceScene scene = Race (1);
 		Run (0.02f);
@@ -108,7 +108,7 @@ public class JobTests : SceneTest
 	}
 
 	[Fact]
-	public void Job05_EachKartGetsItsPlace ()
+	public void EachKartGetsItsPlace ()
 	{
 		RaceScene scene = Race (2);
 		scene.Waypoints [0].transform.position = new Vector3 (0, 0, -20);
@@ -129,7 +129,7 @@ public class JobTests : SceneTest
 	}
 
 	[Fact]
-	public void Job06_ABoxGivesARandomPowerUpAfterTheRouletteAndComesBack ()
+	public void ABoxGivesARandomPowerUpAfterTheRouletteAndComesBack ()
 	{
 		RaceScene scene = Race ();
 		PowerBox box = scene.Boxes [0];
@@ -157,7 +157,7 @@ public class JobTests : SceneTest
 	}
 
 	[Fact]
-	public void Job07_ShootingFiresTheHeldPowerUpOnce ()
+	public void ShootingFiresTheHeldPowerUpOnce ()
 	{
 		RaceScene scene = Race (2);
 		KartPlayer player = scene.Player;
@@ -193,7 +193,7 @@ public class JobTests : SceneTest
 	}
 
 	[Fact]
-	public void Job08_ARocketSpinsTheKartItHitsOrIsGoneAfterTenSeconds ()
+	public void ARocketSpinsTheKartItHitsOrIsGoneAfterTenSeconds ()
 	{
 		RaceScene scene = Race (1);
 		KartAI target = scene.Enemies [0];
@@ -217,7 +217,7 @@ public class JobTests : SceneTest
 	}
 
 	[Fact]
-	public void Job09_ABananaStopsAKartForTwoSeconds ()
+	public void ABananaStopsAKartForTwoSeconds ()
 	{
 		RaceScene scene = Race (1);
 		KartPlayer player = scene.Player;
@@ -244,7 +244,7 @@ public class JobTests : SceneTest
 	}
 
 	[Fact]
-	public void Job10_AShieldBlocksEffectsForSevenSeconds ()
+	public void AShieldBlocksEffectsForSevenSeconds ()
 	{
 		RaceScene scene = Race (2);
 		KartPlayer player = scene.Player;
@@ -264,7 +264,7 @@ public class JobTests : SceneTest
 	}
 
 	[Fact]
-	public void Job11_ASpeedBoostLastsTwoSeconds ()
+	public void ASpeedBoostLastsTwoSeconds ()
 	{
 		KartPlayer player = Race ().Player;
 		player.gameObject.AddComponent<Speed> ();
@@ -277,7 +277,7 @@ public class JobTests : SceneTest
 	}
 
 	[Fact]
-	public void Job12_BumpingAnEnemyPushesItAndLastingContactCostsSpeed ()
+	public void BumpingAnEnemyPushesItAndLastingContactCostsSpeed ()
 	{
 		RaceScene scene = Race (1);
 		KartPlayer player = scene.Player;
@@ -299,7 +299,7 @@ public class JobTests : SceneTest
 	}
 
 	[Fact]
-	public void Job13_PauseStopsTimersUntilTheSecondCall ()
+	public void PauseStopsTimersUntilTheSecondCall ()
 	{
 		RaceScene scene = Race ();
 		KartPlayer player = scene.Player;
@@ -330,7 +330,7 @@ public class JobTests : SceneTest
 	}
 
 	[Fact]
-	public void Job14_MenusChangeGoBackLoadScenesAndQuit ()
+	public void MenusChangeGoBackLoadScenesAndQuit ()
 	{
 		UIManagerScript ui = Menus ();
 		Assert.False (ui.menues [1].gameObject.activeSelf);
@@ -366,7 +366,7 @@ public class JobTests : SceneTest
 	}
 
 	[Fact]
-	public void Job15_TrophyRoomShowsOpenSignsAndPodiumCups ()
+	public void TrophyRoomShowsOpenSignsAndPodiumCups ()
 	{
 		PlayerPrefs.SetString ("Circuit1BestPosition", "2");
 		CupShelve one = Shelf (1), two = Shelf (2), three = Shelf (3);
@@ -380,7 +380,7 @@ public class JobTests : SceneTest
 	}
 
 	[Fact]
-	public void Job16_SoundAndMusicFollowTheSavedVolumes ()
+	public void SoundAndMusicFollowTheSavedVolumes ()
 	{
 		PlayerPrefs.SetFloat ("SoundVolume", 0.5f);
 		PlayerPrefs.SetFloat ("MusicVolume", 0.3f);
@@ -408,7 +408,7 @@ public class JobTests : SceneTest
 	}
 
 	[Fact]
-	public void Job17_TheUpgradeLevelSetsSpeedAccelerationAndLayers ()
+	public void TheUpgradeLevelSetsSpeedAccelerationAndLayers ()
 	{
 		PlayerPrefs.SetInt ("PlayerUpgradeLevel", 2);
 		RaceScene scene = Race (2);
@@ -421,7 +421,7 @@ public class JobTests : SceneTest
 	}
 
 	[Fact]
-	public void Job18_KartsShowTheViewTheCameraSeesAndBillboardsTakeAColour ()
+	public void KartsShowTheViewTheCameraSeesAndBillboardsTakeAColour ()
 	{
 		RaceScene scene = Race (2);
 		KartAI ai = scene.Enemies [0];
@@ -439,7 +439,7 @@ public class JobTests : SceneTest
 	}
 
 	[Fact]
-	public void Job19_ScreenEffectsRun ()
+	public void ScreenEffectsRun ()
 	{
 		var go = new GameObject ("Effects");
 		Image image = go.AddComponent<Image> ();
